@@ -102,6 +102,24 @@ namespace BrimeDex.APIShared
             entries.Add(new MultistringEntry(text, globalDefaultLocale, false, MultistringType.LongDescription, null, null, null));
         }
 
+        /// <summary>
+        /// Constructs a <c>Multistring</c> with one singular entry of the default type and no
+        /// standard, whose searchText and metaphone are generated as needed.
+        /// </summary>
+        public Multistring(string text, CultureInfo locale)
+            : this(text, locale, false, null, null, null, null)
+        {
+        }
+
+        /// <summary>
+        /// Constructs a <c>Multistring</c> with one entry of no standard, whose searchText and
+        /// metaphone are generated as needed.
+        /// </summary>
+        public Multistring(string text, CultureInfo locale, bool isPlural, MultistringType type)
+            : this(text, locale, isPlural, type, null, null, null)
+        {
+        }
+
         /// <param name="text">An <c>String</c> containing the text of this <c>Multistring</c> entry, or <c>null</c> for an empty text.</param>
         /// <param name="locale">
         /// A <c>CultureInfo</c> containing the locale for this <c>Multistring</c> entry, or
@@ -202,6 +220,22 @@ namespace BrimeDex.APIShared
         #endregion
 
         #region Modification
+
+        /// <summary>
+        /// Adds a new entry of no standard, whose searchText and metaphone are generated as needed.
+        /// </summary>
+        public void AddEntry(string text, CultureInfo locale, bool isPlural, MultistringType type)
+        {
+            AddEntry(text, locale, isPlural, type, null, null, null);
+        }
+
+        /// <summary>
+        /// Adds a new entry whose searchText and metaphone are generated as needed.
+        /// </summary>
+        public void AddEntry(string text, CultureInfo locale, bool isPlural, MultistringType type, MultistringStandard standard)
+        {
+            AddEntry(text, locale, isPlural, type, standard, null, null);
+        }
 
         /// <summary>
         /// Adds a new entry to this <c>Multistring</c>.

@@ -168,7 +168,7 @@ namespace BrimeDex.APIShared.Content
     {
       if (this.clinicalRoutes == null)
       {
-        DataConnection connection = DataConnectionAPIShared.GetInstance();
+        IDataConnection connection = DataConnectionAPIShared.GetInstance();
         DataConnectionSQLParameter par1 = new DataConnectionSQLParameter("par1", DbType.Int32, this.ID.IDAsInt);
 
         DataTable table = connection.ExecuteSQL("DosageForm_loadClinicalRouteVerbs", par1);

@@ -43,7 +43,7 @@ namespace BrimeDex.APIShared.Content.Custom
 		{
 			// Registration must happen before the cache is registered, because the cache is keyed
 			// by the UnividType that Register returns.
-			UnividType = UnivIDTypeSearchable.Register("CSTATTNAME", "Custom Attribute Name",
+			UnividType = (UnivIDTypeSearchable)UnivIDTypeSearchable.Register("CSTATTNAME", "Custom Attribute Name",
 				true, false, new Factory());
 			Cache.Register(UnividType, new UnivIDCache(UnivIDDomain.Custom, UnividType));
 		}
@@ -217,6 +217,14 @@ namespace BrimeDex.APIShared.Content.Custom
 			protected internal override IUnivIDObject[] SearchExhaustive(BrimeDex.APIShared.SearchableText text)
 			{
 				return search(text, SearchType.SEARCHTYPE_CONTAINS);
+			}
+
+			/// <summary>
+			/// Exhaustive metaphone search is treated exactly like a contains metaphone search.
+			/// </summary>
+			protected internal override IUnivIDObject[] SearchExhaustiveMetaphone(BrimeDex.APIShared.Metaphone metaphone)
+			{
+				return SearchContainsMetaphone(metaphone);
 			}
 
 			private static IUnivIDObject[] search(SearchableText text, SearchType searchType)

@@ -1,0 +1,25 @@
+using System;
+
+namespace BrimeDex.APIShared {
+
+    #region UnivIDLoadException
+    /// <summary>
+    /// This exception is thrown when the factory of a UnivID's type fails while it loads the
+    /// object; the factory's exception is the inner exception.</summary>
+    [Serializable()]
+    public sealed class UnivIDLoadException : Exception {
+        private readonly UnivID id;
+
+        public UnivIDLoadException(Exception cause, UnivID id)
+            : base(id + ": " + cause.Message, cause) {
+            this.id = id;
+        }
+
+        public UnivID UnivID {
+            get {
+                return id;
+            }
+        }
+    }
+    #endregion
+}
