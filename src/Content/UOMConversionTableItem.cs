@@ -116,7 +116,7 @@ namespace BrimeDex.APIShared.Content {
             }
 
             protected override string GetLoadAllSQL() {
-                return "UnitOfMeasure_Conversions_LoadAll";
+                return "UnitOfMeasure_Conversions";
             }
 
             protected override IDataConnection GetDataConnection()

@@ -1062,7 +1062,7 @@ namespace BrimeDex.APIShared.Content
                     // checks.
                     if (doseFormIDs == null || doseFormIDs.Count == 0)
                     {
-                        using (DataTable typeTable = DataConnectionAPIShared.GetInstance().ExecuteSQL("UnitOfMeasure_AllDoseFormIds"))
+                        using (DataTable typeTable = DataConnectionAPIShared.GetInstance().ExecuteSQL("UnitOfMeasure_isDoseForm"))
                         {
                             doseFormIDs = new List<int>(typeTable.Rows.Count);
                             foreach (DataRow row in typeTable.Rows)
