@@ -15,7 +15,7 @@ namespace BrimeDex.APIShared
         public String GetValueFromClaimByType(string claimType)
         {
             // Check whether to use claims or not
-            if (!String.Equals(Config.GetSetting("GALRITIXUseClaimsIdentityClaims"),"true",StringComparison.OrdinalIgnoreCase) || !(Thread.CurrentPrincipal.Identity is ClaimsIdentity))
+            if (!String.Equals(Config.GetSetting("GALRITIXUseClaimsIdentityClaims"),"true",StringComparison.OrdinalIgnoreCase) || !(Thread.CurrentPrincipal?.Identity is ClaimsIdentity))
             {
                 return null;
             }

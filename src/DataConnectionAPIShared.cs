@@ -193,8 +193,10 @@ namespace BrimeDex.APIShared
             get
             {
                 // Each read builds a new instance, so callers never share a DataConnection through
-                // this property.
-                return (new DataConnectionAPIShared()).dbConnection;
+                // this property. The instance's connection is handed on with it.
+                DataConnectionAPIShared instance = new DataConnectionAPIShared();
+                instance.GetConnection();
+                return instance.dbConnection;
             }
         }
         #region public static string DbConnectionString
