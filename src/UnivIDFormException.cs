@@ -20,14 +20,6 @@ namespace BrimeDex.APIShared {
             unividString = univIDString;
         }
 
-        /// <summary>
-        /// The string that could not be parsed.</summary>
-        public String UnivIDString {
-            get {
-                return unividString;
-            }
-        }
-
         public override String Message {
             get {
                 object[] messageInserts = {unividString};

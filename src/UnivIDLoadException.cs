@@ -8,17 +8,8 @@ namespace BrimeDex.APIShared {
     /// object; the factory's exception is the inner exception.</summary>
     [Serializable()]
     public sealed class UnivIDLoadException : Exception {
-        private readonly UnivID id;
-
         public UnivIDLoadException(Exception cause, UnivID id)
             : base(id + ": " + cause.Message, cause) {
-            this.id = id;
-        }
-
-        public UnivID UnivID {
-            get {
-                return id;
-            }
         }
     }
     #endregion
