@@ -77,9 +77,8 @@ namespace BrimeDex.APIShared {
       }
       static string BuildKey(string key, string cacheRegion) {
         string clientId = "";
-        // Outside an alert space the key is prefixed with the client id. This is the opposite of
-        // GetClientId, which uses the claim only inside an alert space.
-        if (string.Compare(Utils.GetValueFromClaimByType("IsAlertSpace"), "true", StringComparison.OrdinalIgnoreCase) != 0)
+        // Inside an alert space the key is prefixed with the client id, as in GetClientId.
+        if (string.Compare(Utils.GetValueFromClaimByType("IsAlertSpace"), "true", StringComparison.OrdinalIgnoreCase) == 0)
         {
           clientId = Utils.GetValueFromClaimByType("ClientId");
         }

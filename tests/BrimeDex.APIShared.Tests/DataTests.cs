@@ -128,6 +128,16 @@ namespace BrimeDex.APIShared.Tests
 
                 Thread.CurrentPrincipal = Client("7");
                 Assert.Equal("Client 7 Maintenance", DoseType.GetInstanceX(2).ToString());
+
+                // object-cache entries stay with the client that put them
+                Cache.Register("TST_CLIENT_OBJECTS", new GALRITIXObjectCache(UnivIDDomain.GALRITIX));
+                ICache objects = Cache.GetCache("TST_CLIENT_OBJECTS");
+                objects.Put("k", "client 7");
+                Assert.Equal("client 7", objects.GetItem("k"));
+                Thread.CurrentPrincipal = Client("8");
+                Assert.Null(objects.GetItem("k"));
+                Thread.CurrentPrincipal = null;
+                Assert.Null(objects.GetItem("k"));
             }
             finally
             {
