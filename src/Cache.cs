@@ -60,19 +60,17 @@ namespace BrimeDex.APIShared {
       }
       public static bool Set(string key, object value, string cacheRegion, CacheEntryRemovedCallback cacheItemRemovedCallback) {
         CacheItemPolicy policy = new CacheItemPolicy() { SlidingExpiration = _defaultExpiration, RemovedCallback = cacheItemRemovedCallback };
-        // MemoryCache.Add keeps an existing entry and returns false, so Set never overwrites a
-        // live key even though it reports true.
-        _memoryCache.Add(BuildKey(key, cacheRegion), WrapObject(value, cacheRegion), policy);
+        _memoryCache.Set(BuildKey(key, cacheRegion), WrapObject(value, cacheRegion), policy);
         return true;
       }
       public static bool Set(string key, object value, string cacheRegion) {
         CacheItemPolicy policy = new CacheItemPolicy() { SlidingExpiration = _defaultExpiration };
-        _memoryCache.Add(BuildKey(key, cacheRegion), WrapObject(value, cacheRegion), policy);
+        _memoryCache.Set(BuildKey(key, cacheRegion), WrapObject(value, cacheRegion), policy);
         return true;
       }
       public static bool Set(string key, object value, TimeSpan slidingExpiration, string cacheRegion) {
         CacheItemPolicy policy = new CacheItemPolicy() { SlidingExpiration = slidingExpiration };
-        _memoryCache.Add(BuildKey(key, cacheRegion), WrapObject(value, cacheRegion), policy);
+        _memoryCache.Set(BuildKey(key, cacheRegion), WrapObject(value, cacheRegion), policy);
         return true;
       }
       static string BuildKey(string key, string cacheRegion) {
@@ -83,11 +81,11 @@ namespace BrimeDex.APIShared {
           clientId = Utils.GetValueFromClaimByType("ClientId");
         }
         if (!string.IsNullOrEmpty(clientId))
-          key = clientId + key;
-        // The key is built as client + key + region with no separators. For example, client "12"
-        // with key "3" gives the same text as client "1" with key "23".
+          key = clientId + "|" + key;
+        // The key is built as client | key | region, so client "12" with key "3" stays apart
+        // from client "1" with key "23".
         if (!string.IsNullOrEmpty(cacheRegion))
-          return key + cacheRegion;
+          return key + "|" + cacheRegion;
         else
           return key;
       }
@@ -168,7 +166,7 @@ namespace BrimeDex.APIShared {
     private UnivIDDomain unividdomain = null;
     private string cacheregion = null;
     /// <summary>
-    /// Only guards PutAllOrNone's double-checked load. Flush locks allOrNoneData instead.
+    /// Guards PutAllOrNone's double-checked load and Flush's clear of allOrNoneData.
     /// </summary>
     private volatile object localcachelock = new object();
     private Hashtable allOrNoneData = new Hashtable();
@@ -254,8 +252,8 @@ namespace BrimeDex.APIShared {
       return base.GetHashCode();
     }
     public sealed override string ToString() {
-      // Object caches have no type set, so ToString throws there too.
-      object[] prms = { unividdomain, unividtype.Description, this.CurrentSize.ToString(CultureInfo.CurrentCulture) };
+      // Object caches have no type set, so they show their region instead.
+      object[] prms = { unividdomain, unividtype != null ? unividtype.Description : CacheRegion, this.CurrentSize.ToString(CultureInfo.CurrentCulture) };
       return string.Format(CultureInfo.CurrentCulture, Utils.GetResourceMessageString("Cache_toString"), prms);
     }
     #endregion
@@ -327,7 +325,7 @@ namespace BrimeDex.APIShared {
     private void Flush() {
       if (isAllOrNoneCache) {
         if (allOrNoneData != null) {
-          lock (allOrNoneData) {
+          lock (localcachelock) {
             allOrNoneData.Clear();
           }
         }

@@ -18,6 +18,9 @@ namespace BrimeDex.APIShared.Tests
             Assert.Equal("alpha", objects.GetItem("a"));
             Assert.Equal(new object[] { "alpha" }, objects.ToArray(new object[0]));
             Assert.Throws<ArgumentException>(() => objects.Put(W(1)));
+            objects.Put("a", "alpha 2");
+            Assert.Equal("alpha 2", objects.GetItem("a"));
+            Assert.Contains("TST_OBJECTS", objects.ToString());
 
             Cache.Register(WidgetFactory.Type, new UnivIDCache(UnivIDDomain.GALRITIX, WidgetFactory.Type));
             ICache widgets = Cache.GetCache(WidgetFactory.Type);

@@ -138,6 +138,10 @@ namespace BrimeDex.APIShared.Tests
                 Assert.Null(objects.GetItem("k"));
                 Thread.CurrentPrincipal = null;
                 Assert.Null(objects.GetItem("k"));
+                Thread.CurrentPrincipal = Client("1");
+                objects.Put("23", "client 1");
+                Thread.CurrentPrincipal = Client("12");
+                Assert.Null(objects.GetItem("3"));
             }
             finally
             {
