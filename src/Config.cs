@@ -156,12 +156,13 @@ namespace BrimeDex.APIShared
                 if (!validSettings.Contains(settingName))
                     return;
 
-                // The shared Hashtable is written without a lock; concurrent SetSetting calls are
-                // not synchronised.
-                if (settings.Contains(settingName))
-                    settings[settingName] = settingValue;
-                else
-                    settings.Add(settingName, settingValue);
+                lock (settings)
+                {
+                    if (settings.Contains(settingName))
+                        settings[settingName] = settingValue;
+                    else
+                        settings.Add(settingName, settingValue);
+                }
            }
 
             /// <summary>
@@ -187,7 +188,8 @@ namespace BrimeDex.APIShared
                 var FullDictionary = new Dictionary<string, string>();
                 // Memory overrides go in first, so they take precedence over appSettings and
                 // defaults.
-                FullDictionary = settings.Cast<DictionaryEntry>().ToDictionary(kvp => (string)kvp.Key, kvp => (string)kvp.Value);
+                lock (settings)
+                    FullDictionary = settings.Cast<DictionaryEntry>().ToDictionary(kvp => (string)kvp.Key, kvp => (string)kvp.Value);
                 
                 foreach (var name in ConfigurationManager.AppSettings.AllKeys)
                 {

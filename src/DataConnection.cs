@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 
 namespace BrimeDex.APIShared
@@ -55,9 +56,9 @@ namespace BrimeDex.APIShared
                 }
                 set
                 {
-                    // Setting a new connection disposes the old one, even if it is the same object
-                    // being assigned again.
-                    if (dbCon != null)
+                    // Setting a new connection disposes the old one; the same object assigned again
+                    // is kept as it is.
+                    if (dbCon != null && !ReferenceEquals(dbCon, value))
                         dbCon.Dispose();
 
                     dbCon = value;
@@ -164,15 +165,15 @@ namespace BrimeDex.APIShared
                 // For example, with "@" the text "|parId" becomes "@parId".
                 sqlStatement = sqlStatement.Replace(("|par"), PSParameterSymbol + "par");
 
-                // Positional providers need "?" placeholders. Each parameter name is replaced,
-                // then doubled marks are collapsed; a name that is a prefix of another can corrupt
-                // the longer one.
+                // Positional providers need "?" placeholders. Each parameter name is replaced where
+                // no word character follows it, so a name that is a prefix of another leaves the
+                // longer one whole; then doubled marks are collapsed.
                 if (PSParameterSymbol.Equals("?"))
                 {
                     // SQLParameters must not be null, and here its entries must not be null
                     // either; the binding loop below skips null entries, but this loop does not.
                     foreach (var dcsp in SQLParameters)
-                        sqlStatement = sqlStatement.Replace(dcsp.ParameterName, "?");
+                        sqlStatement = Regex.Replace(sqlStatement, Regex.Escape(dcsp.ParameterName) + @"(?!\w)", "?");
 
                     sqlStatement = sqlStatement.Replace("??", "?");
                 }
@@ -193,11 +194,11 @@ namespace BrimeDex.APIShared
                         {
                             // The provider type is matched by name rather than by type test. A
                             // string value gets VarChar with its exact length, and a null value
-                            // throws at the Length call.
+                            // is sent as DBNull.
                             if (dcsp.ParameterType == DbType.String && dbComSub.GetType().Name == "SqlCommand")
                             {
-                                SqlParameter SqlParam = ((SqlCommand)dbComSub).Parameters.Add(dcsp.ParameterName, SqlDbType.VarChar, ((string)dcsp.ParameterValue).Length);
-                                SqlParam.Value = dcsp.ParameterValue;
+                                SqlParameter SqlParam = ((SqlCommand)dbComSub).Parameters.Add(dcsp.ParameterName, SqlDbType.VarChar, ((string)dcsp.ParameterValue ?? "").Length);
+                                SqlParam.Value = dcsp.ParameterValue ?? DBNull.Value;
                                 continue;
                             }
                         }
@@ -272,11 +273,10 @@ namespace BrimeDex.APIShared
                     {
                         if (dcsp != null)
                         {
-                            // A null ParameterValue throws here, but only when tracing is on.
-                            string value = dcsp.ParameterValue.ToString();
+                            string value = dcsp.ParameterValue == null ? "NULL" : dcsp.ParameterValue.ToString();
 
                             //Need to surround strings in parameters.
-                            if (dcsp.ParameterType == DbType.String)
+                            if (dcsp.ParameterType == DbType.String && dcsp.ParameterValue != null)
                                 value = "'" + dcsp.ParameterValue.ToString() + "'";
 
                             if (PSParameterSymbol.Equals("?"))
@@ -333,7 +333,7 @@ namespace BrimeDex.APIShared
                 if (PSParameterSymbol.Equals("?"))
                 {
                     foreach (DataConnectionSQLParameter sqlParameter in SQLParameters)
-                        sqlStatement = sqlStatement.Replace(sqlParameter.ParameterName, "?");
+                        sqlStatement = Regex.Replace(sqlStatement, Regex.Escape(sqlParameter.ParameterName) + @"(?!\w)", "?");
 
                     sqlStatement = sqlStatement.Replace("??", "?");
                 }
@@ -356,8 +356,8 @@ namespace BrimeDex.APIShared
                         {
                             if (sqlParameter.ParameterType == DbType.String && dbComSub.GetType().Name == "SqlCommand")
                             {
-                                SqlParameter SqlParam = ((SqlCommand)dbComSub).Parameters.Add(sqlParameter.ParameterName, SqlDbType.VarChar, ((string)sqlParameter.ParameterValue).Length);
-                                SqlParam.Value = sqlParameter.ParameterValue;
+                                SqlParameter SqlParam = ((SqlCommand)dbComSub).Parameters.Add(sqlParameter.ParameterName, SqlDbType.VarChar, ((string)sqlParameter.ParameterValue ?? "").Length);
+                                SqlParam.Value = sqlParameter.ParameterValue ?? DBNull.Value;
                                 continue;
                             }
 
@@ -369,18 +369,19 @@ namespace BrimeDex.APIShared
                         }
                     }
 
+                    IDataReader dr = null;
                     try
                     {
                         if (dbConn.State == ConnectionState.Closed)
                             dbConn.Open();
 
                         dbComSub.CommandType = CommandType.Text;
-                        IDataReader dr = dbComSub.ExecuteReader();
+                        dr = dbComSub.ExecuteReader();
 
                         while (dr.Read())
                         {
                             // Each row's first column must hold one complete XML document; a row
-                            // that does not parse ends the read.
+                            // that does not parse fails the call.
                             string resultsSet = dr[0].ToString();
                             XmlDocument xmlDoc = new XmlDocument();
                             // Null resolver stops external entities and DTDs from being fetched
@@ -392,12 +393,15 @@ namespace BrimeDex.APIShared
                     }
                     catch (Exception e)
                     {
-                        // Failures are swallowed, so the caller gets the documents read before the
-                        // error, or an empty array; it cannot tell an error from an empty result.
+                        // Failures reach the caller, so an error is never taken for an empty result.
                         string exceptionsMessage = e.Message;
+                        throw;
                     }
                     finally
                     {
+                        if (dr != null)
+                            dr.Close();
+
                         dbComSub.Dispose();
 
                         // Force closed if manual open
@@ -422,10 +426,10 @@ namespace BrimeDex.APIShared
                         if (o != null)
                         {
                             DataConnectionSQLParameter Parameter = (DataConnectionSQLParameter)o;
-                            string value = Parameter.ParameterValue.ToString();
+                            string value = Parameter.ParameterValue == null ? "NULL" : Parameter.ParameterValue.ToString();
 
                             //Need to surround strings in parameters.
-                            if (Parameter.ParameterType == DbType.String)
+                            if (Parameter.ParameterType == DbType.String && Parameter.ParameterValue != null)
                                 value = "'" + Parameter.ParameterValue.ToString() + "'";
 
                             if (PSParameterSymbol.Equals("?"))
@@ -441,11 +445,13 @@ namespace BrimeDex.APIShared
 
                     traceStatement = traceStatement.Replace(PSParameterSymbol, "");
 
-                    // This write is not locked, unlike the matching write in ExecuteSQL.
                     if (SQLTraceFile != null)
                     {
-                        dbTraceFile.WriteLine(traceStatement);
-                        dbTraceFile.Flush();
+                        lock (lockit)
+                        {
+                            dbTraceFile.WriteLine(traceStatement);
+                            dbTraceFile.Flush();
+                        }
                     }
                     else
                     {

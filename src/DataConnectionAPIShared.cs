@@ -165,17 +165,21 @@ namespace BrimeDex.APIShared
         public void SetConnectionInformation(String connectionProvider, String connectionString,
             String bindingParameterSymbol)
         {
-            // Assigned before the check because CreateDbFactory reads dbConnectionProvider; they
-            // stay assigned when it throws.
+            // The provider is assigned before the check because CreateDbFactory reads
+            // dbConnectionProvider; when it throws, the previous settings stay.
+            string previousProvider = dbConnectionProvider;
             dbConnectionProvider = connectionProvider;
-            dbConnectionString = connectionString;
-            dbParameterSymbol = bindingParameterSymbol;
 
             if (!CreateDbFactory())
+            {
+                dbConnectionProvider = previousProvider;
                 throw new ApplicationException(
                     String.Format(CultureInfo.CurrentCulture,
                     Utils.GetResourceMessageString("Database_DBConnectionProvider_NotInstalled"),
-                    dbConnectionProvider));
+                    connectionProvider));
+            }
+            dbConnectionString = connectionString;
+            dbParameterSymbol = bindingParameterSymbol;
 
             // clear the cache
             Cache.FlushAll();

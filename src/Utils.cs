@@ -60,6 +60,8 @@ namespace BrimeDex.APIShared {
             if(!isSqlByAccountLoaded) {
                 lock(SqlByAccount) {
                     if(!isSqlByAccountLoaded) {
+                        // Rows that a failed load added before it threw are dropped before retrying.
+                        SqlByAccount.Clear();
                         using(DataTable sqlTable = DataConnectionAPIShared.GetInstance().ExecuteSQL("GetSqlByAccount")) {
                             foreach(DataRow dsqlTable in sqlTable.Rows) {
                                 // A repeated account and name pair in the table throws an

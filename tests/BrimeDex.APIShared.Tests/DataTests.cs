@@ -69,6 +69,16 @@ namespace BrimeDex.APIShared.Tests
                 "Test_Xml", new List<DataConnectionSQLParameter> { new DataConnectionSQLParameter("@par1", DbType.Int32, 212) });
             Assert.Equal(new[] { "IV", "PO" }, xml.Select(d => d.DocumentElement.InnerText));
             Assert.Equal("212", xml[1].DocumentElement.GetAttribute("id"));
+            Assert.Throws<XmlException>(() => DataConnectionAPIShared.DataConnection.ExecuteSQLforXML("SELECT 'not xml'", "Test_Xml", new List<DataConnectionSQLParameter>()));
+
+            // positional placeholders: a name that is a prefix of another leaves the longer one whole
+            DataConnection positional = new DataConnection { Connection = new MySqlConnection(ConnectionString), PSParameterSymbol = "?" };
+            DataTable sum = positional.ExecuteSQL("SELECT |par1 - |par10", "Test_Positional", new List<DataConnectionSQLParameter>
+            {
+                new DataConnectionSQLParameter("par1", DbType.Int32, 5),
+                new DataConnectionSQLParameter("par10", DbType.Int32, 3),
+            });
+            Assert.Equal(2L, Convert.ToInt64(sum.Rows[0][0]));
         }
 
         [Fact]
