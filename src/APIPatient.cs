@@ -77,7 +77,7 @@ namespace BrimeDex.APIShared
                 if (LowAge.PatientGestationalAgeInWeeks == 0 && HighAge.PatientGestationalAgeInWeeks == 0) return true;
 
                 // Both ends are inclusive. For example, the range 28 to 32 contains 28, 30 and 32.
-                if (LowAge.PatientGestationalAgeInWeeks < HighAge.PatientGestationalAgeInWeeks)
+                if (LowAge.PatientGestationalAgeInWeeks <= HighAge.PatientGestationalAgeInWeeks)
                 {
                     if (age.PatientGestationalAgeInWeeks >= LowAge.PatientGestationalAgeInWeeks && age.PatientGestationalAgeInWeeks <= HighAge.PatientGestationalAgeInWeeks) return true;
                 }
@@ -88,8 +88,6 @@ namespace BrimeDex.APIShared
                     if (age.PatientGestationalAgeInWeeks >= LowAge.PatientGestationalAgeInWeeks) return true;
                 }
 
-                // Equal non-zero ends, such as 30 to 30, fall through here and match nothing, not
-                // even 30.
                 return false;
             }
 

@@ -137,12 +137,12 @@ namespace BrimeDex.APIShared
 			catch (DivideByZeroException)
 			{
 				// A zero source amount cannot be a denominator, so the sign of the difference
-				// picks the extreme value.
-				return (variance > decimal.Zero ? decimal.MaxValue : decimal.MinValue);
+				// picks the extreme value: a smaller source, a negative difference, gives MaxValue.
+				return (variance < decimal.Zero ? decimal.MaxValue : decimal.MinValue);
 			}
 			catch (OverflowException)
 			{
-				return (variance > decimal.Zero ? decimal.MaxValue : decimal.MinValue);
+				return (variance < decimal.Zero ? decimal.MaxValue : decimal.MinValue);
 			}
 		}
 

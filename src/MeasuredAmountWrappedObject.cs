@@ -43,8 +43,8 @@ namespace BrimeDex.APIShared{
         return GetValidUnitsOfMeasure().Contains(uom);
     }
     public override string ToString() {
-      // Throws when no amount is wrapped.
-      return measuredAmount.ToString();
+      // No wrapped amount gives an empty string.
+      return measuredAmount == null ? string.Empty : measuredAmount.ToString();
     }
   }
 }

@@ -109,7 +109,7 @@ public sealed class PatientAge : IComparable, IComparable<PatientAge> {
         }
 
         public override int GetHashCode() {
-			return (birthDate.Equals(DateTime.MinValue) == true) ? ageInDays : birthDate.GetHashCode();
+			return AgeInDays;
 		}
 
         public int CompareTo(PatientAge other) {

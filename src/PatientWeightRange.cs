@@ -96,9 +96,8 @@ namespace BrimeDex.APIShared
             {
                 // A missing or zero weight only matches ranges with no lower bound.
                 if (other == null || other.IsNull) return LowWeight == null || LowWeight.IsNull || LowWeight.Amount == decimal.Zero;
-                // LowWeight and HighWeight are dereferenced from here on; a range built with a
-                // null on one side throws.
-                if (LowWeight.IsNull && HighWeight.IsNull) return true;
+                // A range built with a null on one side throws from here on.
+                if ((LowWeight == null || LowWeight.IsNull) && (HighWeight == null || HighWeight.IsNull)) return true;
 
                 // Both ends are inclusive, and a zero high drops the upper check. For example, a 5
                 // kg weight is in (5 kg, 10 kg) and in (5 kg, 0).
@@ -136,8 +135,9 @@ namespace BrimeDex.APIShared
             {
                 if (other == null) return false;
                 // Equivalent is used here rather than Equals, so 1 kg and 1000 g ends compare as
-                // equal; null ends throw.
-                return other.LowWeight.ToMeasuredAmount().Equivalent(LowWeight.ToMeasuredAmount()) && other.HighWeight.ToMeasuredAmount().Equivalent(HighWeight.ToMeasuredAmount());
+                // equal; null ends match only null ends.
+                return (LowWeight == null ? other.LowWeight == null : other.LowWeight != null && other.LowWeight.ToMeasuredAmount().Equivalent(LowWeight.ToMeasuredAmount()))
+                    && (HighWeight == null ? other.HighWeight == null : other.HighWeight != null && other.HighWeight.ToMeasuredAmount().Equivalent(HighWeight.ToMeasuredAmount()));
             }
 
         #endregion

@@ -172,14 +172,15 @@ namespace BrimeDex.APIShared.Content
         DataConnectionSQLParameter par1 = new DataConnectionSQLParameter("par1", DbType.Int32, this.ID.IDAsInt);
 
         DataTable table = connection.ExecuteSQL("DosageForm_loadClinicalRouteVerbs", par1);
-        // The array is sized from the row count before filling, so it has exactly one entry per
-        // row.
-        this.clinicalRoutes = new ClinicalRouteDosageForm[table.Rows.Count];
+        // The array is sized from the row count and filled before it is published, so another
+        // thread never sees empty entries.
+        ClinicalRouteDosageForm[] routes = new ClinicalRouteDosageForm[table.Rows.Count];
 
         for (int x = 0; x < table.Rows.Count; x++)
         {
-          this.clinicalRoutes[x] = new ClinicalRouteDosageForm(table.Rows[x]);
+          routes[x] = new ClinicalRouteDosageForm(table.Rows[x]);
         }
+        this.clinicalRoutes = routes;
 
         // The table is disposed only on success; an exception while building entries leaves it to
         // the finalizer.

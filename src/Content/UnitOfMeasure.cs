@@ -185,14 +185,14 @@ namespace BrimeDex.APIShared.Content
 
             // Keys are the string form of the patient parameter code read from each row.
             // PatientParameter looks up patientParameter.ToString(), so these strings must match
-            // that form exactly. Calling init again (see GetAll) would call Add with the same
-            // keys, and Dictionary.Add throws on a duplicate key.
-            patientparameterindex.Add("1", Kilogram);
-            patientparameterindex.Add("2", MeterSquared);
-            patientparameterindex.Add("3", Lesion);
-            patientparameterindex.Add("4", centimetersSquaredofLesion);
-            patientparameterindex.Add("5", OnePoint73Squared);
-            patientparameterindex.Add("6", gramofCarbohydrate);
+            // that form exactly. Calling init again (see GetAll) replaces the entries with the
+            // reloaded units.
+            patientparameterindex["1"] = Kilogram;
+            patientparameterindex["2"] = MeterSquared;
+            patientparameterindex["3"] = Lesion;
+            patientparameterindex["4"] = centimetersSquaredofLesion;
+            patientparameterindex["5"] = OnePoint73Squared;
+            patientparameterindex["6"] = gramofCarbohydrate;
         }
 
         private sealed class MyCache : AllOrNoneUnivIDCache
@@ -220,7 +220,7 @@ namespace BrimeDex.APIShared.Content
         private readonly bool isInterval;
         private readonly bool isDose;
         private bool isDoseForm;
-        private bool isDoseFormInitialized;
+        private volatile bool isDoseFormInitialized;
         private readonly bool pediatricDoseText;
         private readonly UnivID paramIncorpID;
         private readonly UnivID comparisonUOMID;
@@ -395,7 +395,7 @@ namespace BrimeDex.APIShared.Content
                 decimal bToVol = this.clinicallyDirectedConversion(this.GetComparisonUnit());
                 if (bToVol.Equals(0.0M))
                 {
-                    return aToVol;
+                    return bToVol;
                 }
                 return bToVol / aToVol;
 
@@ -1052,9 +1052,6 @@ namespace BrimeDex.APIShared.Content
             {
                 if (!isDoseFormInitialized)
                 {
-                    // The flag is set before the lookup, so the lookup runs at most once per
-                    // instance.
-                    isDoseFormInitialized = true;
                     ICache c = Cache.GetCache(DOSEFORM_CACHENAME);
                     List<int> doseFormIDs = c.GetItem(DOSEFORM_CACHENAME) as List<int>;
                     // The shared list of dose-form IDs is loaded once and cached. An empty result
@@ -1075,6 +1072,9 @@ namespace BrimeDex.APIShared.Content
                     // A unit that needs a patient parameter is judged by its incorporated unit's
                     // ID, not by its own ID.
                     isDoseForm = doseFormIDs.Contains(IsPatientParameterRequired && ParameterIncorporatedUnit != null ? ParameterIncorporatedUnit.ID.IDAsInt : this.ID.IDAsInt);
+                    // The flag is set only after the value, so another thread never reads it early,
+                    // and a failed lookup is tried again.
+                    isDoseFormInitialized = true;
                 }
                 return isDoseForm;
             }

@@ -221,6 +221,10 @@ namespace BrimeDex.APIShared.Tests
             Array.Sort(items);
             Assert.Equal("GALRITIX.CLINRT+194", items[0].ID);
             Assert.True(values.Single(v => v.Sequence == 2).CompareTo(storage) > 0);
+            // a value whose attribute name is unknown sorts first
+            CustomAttributeValue[] capsule = CustomAttributeValue.GetAttributeValues(DosageForm.GetInstanceX(11));
+            Array.Sort(capsule);
+            Assert.Null(capsule[0].AttributeName);
         }
     }
 

@@ -58,6 +58,8 @@ namespace BrimeDex.APIShared.Tests
             Assert.Equal(0.1m, A(100, MG).Variance(A(110, MG)));
             Assert.Equal(0m, A(1, G).Variance(A(1000, MG)));
             Assert.Equal(decimal.MaxValue, A(1, G).Variance(A(1, ML)));
+            // a zero source is smaller than any positive target
+            Assert.Equal(decimal.MaxValue, A(0, MG).Variance(A(5, MG)));
         }
 
         [Fact]
@@ -102,6 +104,10 @@ namespace BrimeDex.APIShared.Tests
             Assert.True(new PatientWeightRange(Kg(0), Kg(0), "any").UnBounded);
             Assert.Throws<ArgumentOutOfRangeException>(() => new PatientWeightRange(Kg(20), Kg(10), "reversed"));
             Assert.Equal(range, new PatientWeightRange(new PatientWeight(10000, UnitOfMeasure.Gram), Kg(20), "same"));
+            PatientWeightRange unbounded = new PatientWeightRange(null, null, "any");
+            Assert.True(unbounded.Contains(Kg(70)));
+            Assert.False(unbounded.Equals(range));
+            Assert.True(unbounded.Equals(new PatientWeightRange(null, null, "none")));
         }
 
         [Fact]
@@ -128,6 +134,7 @@ namespace BrimeDex.APIShared.Tests
             Assert.Throws<ArgumentException>(() => new PatientAge(-1, false));
             Assert.Throws<ArgumentException>(() => new PatientAge(DateTime.Now.AddDays(2)));
             Assert.Equal(3, new PatientAge(DateTime.Now.AddDays(-3)).AgeInDays);
+            Assert.Equal(new PatientAge(3, false).GetHashCode(), new PatientAge(DateTime.Now.AddDays(-3)).GetHashCode());
         }
 
         [Fact]
@@ -136,6 +143,7 @@ namespace BrimeDex.APIShared.Tests
             PatientGestationalAgeRange preterm = new PatientGestationalAgeRange(new PatientGestationalAge(28), new PatientGestationalAge(36), "preterm");
             Assert.True(preterm.Contains(new PatientGestationalAge(30)));
             Assert.False(preterm.Contains(new PatientGestationalAge(37)));
+            Assert.True(new PatientGestationalAgeRange(new PatientGestationalAge(30), new PatientGestationalAge(30), "30 weeks").Contains(new PatientGestationalAge(30)));
             PatientGestationalAgeRange term = new PatientGestationalAgeRange(PatientGestationalAge.FullTerm, new PatientGestationalAge(0), "term");
             Assert.True(term.Contains(new PatientGestationalAge(40)));
             Assert.False(term.Contains(new PatientGestationalAge(36)));

@@ -15,7 +15,7 @@ namespace BrimeDex.APIShared.Tests
         [Fact]
         public void UnitsLoadFromTheDatabase()
         {
-            Assert.Equal(32, UnitOfMeasure.GetAll().Length);
+            Assert.Equal(33, UnitOfMeasure.GetAll().Length);
             Assert.Equal("milligram", UnitOfMeasure.Milligram.ToString());
             Assert.Equal(UnitOfMeasure.Milligram, UnitOfMeasure.GetInstance(367));
             Assert.Null(UnitOfMeasure.GetInstance(999));
@@ -52,6 +52,8 @@ namespace BrimeDex.APIShared.Tests
             Assert.True(tablet.IsConvertible(UnitOfMeasure.Each));
             Assert.False(tablet.IsConvertible(capsule));
             Assert.False(UnitOfMeasure.Milligram.IsConvertible(UnitOfMeasure.Milliliter));
+            // a unit with no stored factor to its comparison unit does not convert through it
+            Assert.False(U(203).IsConvertible(UnitOfMeasure.Milligram));
             Assert.False(UnitOfMeasure.Milligram.IsConvertible(null));
             Assert.Throws<NotSupportedException>(() => UnitOfMeasure.Milligram.Convert(UnitOfMeasure.Milliliter));
         }
@@ -110,7 +112,7 @@ namespace BrimeDex.APIShared.Tests
             UnitOfMeasure before = U(367);
             Assert.True(before.IsConvertible(UnitOfMeasure.Gram));
             Cache.FlushAll();
-            Assert.Equal(32, UnitOfMeasure.GetAll().Length);
+            Assert.Equal(33, UnitOfMeasure.GetAll().Length);
             UnitOfMeasure after = U(367);
             Assert.NotSame(before, after);
             Assert.Equal(before, after);

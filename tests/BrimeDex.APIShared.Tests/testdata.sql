@@ -13,6 +13,7 @@ INSERT INTO galritix_master_unit (uom_id, description, plural_description, abbre
  (424,'nanogram','nanograms','ng','ng','nanogram','nanograms',NULL,424,NULL,1,0,0,0,0,NULL,368,NULL,NULL,NULL,1),
  (168,'kilogram','kilograms','kg','kg','kilogram','kilograms',NULL,168,NULL,1,0,0,0,0,NULL,368,'KG',NULL,NULL,1),
  (200,'pound','pounds','lb','lbs','pound','pounds',NULL,200,NULL,1,0,0,0,0,NULL,368,NULL,NULL,NULL,0),
+ (203,'grain','grains','gr','gr','grain','grains',NULL,203,NULL,1,0,0,0,0,NULL,368,NULL,NULL,NULL,0),
  (837,'gram of carbohydrate','grams of carbohydrate','g carb','g carb','gram of carbohydrate','grams of carbohydrate',NULL,837,NULL,1,0,0,0,0,NULL,NULL,NULL,NULL,NULL,0),
  (380,'milliliter','milliliters','mL','mL','milliliter','milliliters','mL',380,NULL,2,0,0,0,0,NULL,NULL,'ML',5,5,1),
  (381,'liter','liters','L','L','liter','liters',NULL,381,NULL,2,0,0,0,0,NULL,380,NULL,NULL,NULL,1),
@@ -90,6 +91,7 @@ INSERT INTO galritix_custom_attribute_value VALUES
  (1,'GALRITIX.DOSEFRM+10',1,'Room temperature','20 to 25 C'),
  (3,'GALRITIX.DOSEFRM+10',2,'White',NULL),
  (2,'GALRITIX.DOSEFRM+11',1,'24 months',NULL),
+ (9,'GALRITIX.DOSEFRM+11',2,'Blue',NULL),
  (1,'GALRITIX.CLINRT+194',1,'Refrigerated',NULL);
 
 INSERT INTO galritix_sql_by_account VALUES

@@ -137,9 +137,9 @@ namespace BrimeDex.APIShared.Content.Custom
 			if (c > 0) { return 1; }
 			// Next compare attribute names
 			int an1 = 0;
-			// A missing ID on this side counts as 0, so it sorts before every positive id.
-			if (AttributeName.ID != null) { an1 = AttributeName.ID.IDAsInt; }
-			int an2 = obj.AttributeName.ID.IDAsInt;
+			// A missing name or ID on either side counts as 0, so it sorts before every positive id.
+			if (AttributeName != null && AttributeName.ID != null) { an1 = AttributeName.ID.IDAsInt; }
+			int an2 = obj.AttributeName != null && obj.AttributeName.ID != null ? obj.AttributeName.ID.IDAsInt : 0;
 			if (an1 < an2) { return -1; }
 			if (an1 > an2) { return 1; }
 			// Next compare attribute values
