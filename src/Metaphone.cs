@@ -210,10 +210,8 @@ namespace BrimeDex.APIShared
                                     }
                                     if (!is2)
                                     {
-                                        if (i > 3)
+                                        if (i > 2)
                                         {
-                                            // Both guards read text[i - 3]; the second requires i
-                                            // > 3 so index zero cannot be negative.
                                             if (text[i - 3] == 'B' || text[i - 3] == 'D')
                                             {
                                                 is2 = true;

@@ -303,13 +303,16 @@ namespace BrimeDex.APIShared
             if (item == null)
                 return false;
             // Equality is order-sensitive: two Multistrings with the same entries in a different
-            // order are unequal. Entry equality ignores locale.
-            lock (entries) lock (item.entries) {
-                if (entries.Count != item.entries.Count)
+            // order are unequal. Entry equality ignores locale. The other list is copied under its
+            // own lock, so no thread ever holds both locks.
+            IList others;
+            lock (item.entries) others = new ArrayList(item.entries);
+            lock (entries) {
+                if (entries.Count != others.Count)
                     return false;
 
                 for (int i = 0; i < entries.Count; i++)
-                    if (!entries[i].Equals(item.entries[i]))
+                    if (!entries[i].Equals(others[i]))
                         return false;
             }
             return true;
@@ -319,7 +322,9 @@ namespace BrimeDex.APIShared
         public override int GetHashCode()
         {
             // The hash comes from the first entry's text only. That fits Equals, because equal
-            // Multistrings have equal first entries and so equal first texts.
+            // Multistrings have equal first entries and so equal first texts. No entries hash as 0.
+            if (entries.Count == 0)
+                return 0;
             MultistringEntry entry = (MultistringEntry)entries[0];
             return  entry.GetHashCode();
         }
@@ -336,7 +341,7 @@ namespace BrimeDex.APIShared
                 HashSet<string> dups = new HashSet<string>();
 
                 //add in and format
-                string text = ToString();
+                string text = ToString() ?? string.Empty;
                 // The preferred text is recorded first, so it appears in front and is not repeated
                 // in the brackets. Duplicates are found case-insensitively through invariant
                 // upper-casing. For example, preferred "Foo" with entries "Foo", "FOO" and "Bar"
@@ -350,7 +355,7 @@ namespace BrimeDex.APIShared
 
                 //next add in the others
                 StringBuilder sbOthers = new StringBuilder();
-                lock (entries.SyncRoot) {
+                lock (entries) {
                     for (int i = 0; i < entries.Count; i++)
                     {
                         text = ((MultistringEntry)entries[i]).Text;
@@ -715,7 +720,7 @@ namespace BrimeDex.APIShared
             // is the title itself, the title is returned alone.
             foreach (MultistringEntry entry in results)
             {
-                if (!entry.Text.ToUpper(CultureInfo.InvariantCulture).Equals(title.ToUpper(CultureInfo.InvariantCulture)))
+                if (title == null || !entry.Text.ToUpper(CultureInfo.InvariantCulture).Equals(title.ToUpper(CultureInfo.InvariantCulture)))
                 {
                     // The resource format gets the title as argument 0 and the matched text as
                     // argument 1, and is formatted with the current culture.

@@ -209,6 +209,7 @@ namespace BrimeDex.APIShared
 		/// Holds one weighted criterion. Normally only one of language, country, type or standard
 		/// is set, but a locale entry sets both language and country.
 		/// </summary>
+		[Serializable]
 		private class MultistringPrefEntry
 		{
 			/// <summary>
@@ -237,13 +238,17 @@ namespace BrimeDex.APIShared
 			{
 				if (toString == null)
 				{
-					// Only the first non-null field is written out. Two entries with the same
-					// value that differ only in a later field therefore produce the same text and
-					// compare equal.
+					// Only the first non-null field is written out, except that a locale entry
+					// writes its country after its language.
 					StringBuilder sb = new StringBuilder();
 					if (language != null)
 					{
 						sb.Append(language);
+						if (country != null)
+						{
+							sb.Append('-');
+							sb.Append(country);
+						}
 					}
 					else if (country != null)
 					{
@@ -349,7 +354,11 @@ namespace BrimeDex.APIShared
 					// first entry is picked. That preference has entries, so this recursion runs
 					// only one level deep.
 					tmpPref = new MultistringPreference();
-					tmpPref.AddLocalePreference(first.Locale, 100);
+					// A neutral locale has no region, so only its language is preferred.
+					if (first.Locale.IsNeutralCulture)
+						tmpPref.AddLanguagePreference(first.Locale.TwoLetterISOLanguageName, 100);
+					else
+						tmpPref.AddLocalePreference(first.Locale, 100);
 					tmpPref.AddTypePreference(first.MultistringType, 50);
 					if (first.Standard != null)
 					{
@@ -376,9 +385,9 @@ namespace BrimeDex.APIShared
 		}
 
 		/// <summary>
-		/// Returns every entry that shares the top score, in multistring order. The list is never
-		/// null. When val has entries it is never empty either, because best starts at int.MinValue
-		/// and so the first entry always sets it.
+		/// Returns every entry that shares the top score, in multistring order. When val has entries
+		/// it is never empty, because best starts at int.MinValue and so the first entry always sets
+		/// it. A plural search that finds no plural entry returns null, so the caller falls back.
 		/// </summary>
 		private List<MultistringEntry> getBestEntry(Multistring val, bool isPlural)
 		{
@@ -387,9 +396,9 @@ namespace BrimeDex.APIShared
 			int best = int.MinValue;
 			// The multistring's list is locked before this preference's list. Any other code that
 			// takes both locks has to use the same order to avoid deadlock.
-			lock (val.entries.SyncRoot)
+			lock (val.entries)
 			{ // Lock the Multistring's list
-				lock (entries.SyncRoot)
+				lock (entries)
 				{ // Lock our list
 					// Cycle through each multistring entry
 					foreach (MultistringEntry curr in val.entries)
@@ -413,7 +422,7 @@ namespace BrimeDex.APIShared
 					}
 				}
 			}
-			return bestEntries;
+			return isPlural && !bestEntries.Exists(e => e.IsPlural) ? null : bestEntries;
 		}
 
 		/// <summary>
@@ -611,18 +620,19 @@ namespace BrimeDex.APIShared
 				return false;
 			}
 
-			// Both lists are locked, this one first. Two threads comparing a.Equals(b) and
-			// b.Equals(a) at the same time take the locks in opposite order.
+			// The other list is copied under its own lock, so no thread ever holds both locks.
+			IList others;
+			lock (other.entries)
+				others = new ArrayList(other.entries);
 			lock (entries)
-				lock (other.entries)
 				{
-					if (entries.Count != other.entries.Count)
+					if (entries.Count != others.Count)
 					{
 						return false;
 					}
 					for (int i = 0; i < entries.Count; i++)
 					{
-						if (!entries[i].Equals(other.entries[i]))
+						if (!entries[i].Equals(others[i]))
 						{
 							return false;
 						}
@@ -637,13 +647,16 @@ namespace BrimeDex.APIShared
 		/// <returns>The hash code</returns>
 		public override int GetHashCode()
 		{
-			// Unnamed instances hash by list identity. Two unnamed instances that are equal may
-			// therefore have different hash codes.
+			// Unnamed instances hash by their entries, in order, as Equals compares them.
 			if (name != null)
 			{
 				return name.GetHashCode();
 			}
-			return entries.GetHashCode();
+			int hash = 0;
+			lock (entries)
+				foreach (MultistringPrefEntry entry in entries)
+					hash = hash * 31 + entry.GetHashCode();
+			return hash;
 		}
 
 
@@ -681,10 +694,10 @@ namespace BrimeDex.APIShared
 			// constructor throw.
 			RegionInfo region = new RegionInfo(locale.Name);
 			
-			// Stores the two-letter language code together with the region's display name in a
-			// single entry.
+			// Stores the two-letter language code together with the two-letter region code, the
+			// form getScore compares, in a single entry.
 			AddEntry(new MultistringPrefEntry(value,
-				locale.TwoLetterISOLanguageName, region.DisplayName,
+				locale.TwoLetterISOLanguageName, region.TwoLetterISORegionName,
 				null, null));
 
 		}

@@ -38,6 +38,16 @@ namespace BrimeDex.APIShared.Tests
             Assert.Equal("\"TABlet\" (\"tablets\", \"tab\", \"tabs\", \"comprimido\")", text.FullDescription);
             Assert.Equal("\"aspirin\"", new Multistring("aspirin").FullDescription);
             Assert.Equal(13, MultistringPreference.ToArray().Length);
+
+            // no entries: a hash, a description and an explanation with no title
+            Multistring empty = new Multistring(new MultistringEntry[0]);
+            Assert.Equal(0, empty.GetHashCode());
+            Assert.Equal("\"\"", empty.FullDescription);
+            Assert.Equal(" (found as tabs)", empty.ExplainSearch(Tablet().SearchEquals(new SearchableText("tabs", English)), MultistringPreference.USEnglishLong));
+            // a plural first entry in a neutral locale: the default preference picks the closest singular
+            Multistring neutral = new Multistring("tablets", new CultureInfo("en"), true, MultistringType.LongDescription);
+            neutral.AddEntry("tablet", English, false, MultistringType.LongDescription);
+            Assert.Equal("tablet", neutral.GetSingular(MultistringPreference.Default));
         }
 
         [Fact]
@@ -47,6 +57,13 @@ namespace BrimeDex.APIShared.Tests
             mine.AddLanguagePreference("es", 20);
             mine.AddTypePreference(MultistringType.ShortDescription, 5);
             Assert.Equal("comprimido", Tablet().GetSingular(mine));
+            // a plural criterion with no plural entry falls back to the singular entries
+            MultistringPreference plural = new MultistringPreference();
+            plural.AddTypePreference(MultistringType.Plural, 10);
+            plural.AddTypePreference(MultistringType.ShortDescription, 5);
+            Multistring singular = new Multistring("tablet", English);
+            singular.AddEntry("tab", English, false, MultistringType.ShortDescription);
+            Assert.Equal("tab", singular.GetSingular(plural));
             MultistringPreference copy = new MultistringPreference(MultistringPreference.USEnglishLong, "mine");
             copy.AddStandardPreference(MultistringStandard.Tallman, 50);
             Assert.Equal("TABlet", Tablet().GetSingular(copy));
