@@ -179,7 +179,7 @@ namespace BrimeDex.APIShared
                 return GetInstanceX(id.UnivIDType, id.ID);
             }
 
-            throw new ArgumentNullException("UnivID May Not Be Null");
+            throw new ArgumentNullException("id", "UnivID May Not Be Null");
         }
 
         /// <summary>
@@ -239,7 +239,10 @@ namespace BrimeDex.APIShared
         {
             // The domain always comes from the factory registered for the type, never from the
             // caller.
-            UnivID univId = new UnivID(UnivIDObjectFactory.GetFactory(type).UnivIDDomain, type, id);
+            UnivIDObjectFactory factory = UnivIDObjectFactory.GetFactory(type);
+            if (factory == null)
+                throw new NoUnivIDFactoryException(type);
+            UnivID univId = new UnivID(factory.UnivIDDomain, type, id);
             return univId.GetInstanceX();
         }
 

@@ -25,8 +25,14 @@ namespace BrimeDex.APIShared {
                 throw new ArgumentNullException("info");
             }
             base.GetObjectData(info, context);
-            // Base fields are written first, then only id is added.
+            // Base fields are written first, then id and its text.
             info.AddValue("id", id);
+            info.AddValue("unividString", unividString);
+        }
+
+        private IDNotFoundException(SerializationInfo info, StreamingContext context) : base(info, context) {
+            id = (UnivID)info.GetValue("id", typeof(UnivID));
+            unividString = info.GetString("unividString");
         }
 
         private readonly String unividString = "";

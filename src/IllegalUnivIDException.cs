@@ -27,6 +27,12 @@ namespace BrimeDex.APIShared
 			this.errorMessage = message;
 		}
 
+		private IllegalUnivIDException(SerializationInfo info, StreamingContext context) : base(info, context) {
+			this.cacheDescription = info.GetString("cacheDescription");
+			this.univID = (UnivID)info.GetValue("univID", typeof(UnivID));
+			this.errorMessage = info.GetString("errorMessage");
+		}
+
 		/// <summary>
 		/// Returns the univID that is passed in to a cache as invalid
 		/// </summary>

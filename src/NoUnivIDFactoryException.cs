@@ -28,6 +28,11 @@ namespace BrimeDex.APIShared
 			this.univIDType = univIDType;
 		}
 
+		private NoUnivIDFactoryException(SerializationInfo info, StreamingContext context) : base(info, context)
+		{
+			this.univIDType = (UnivIDType)info.GetValue("univIDType", typeof(UnivIDType));
+		}
+
 		/// <summary>
 		/// Serialization adds the identifier type to the base exception data. Because of the link
 		/// demand, callers need the serialization formatter permission.

@@ -96,9 +96,7 @@ namespace BrimeDex.APIShared
                 // '.' on the New style, so return null
                 return null;
             }
-            // UnivIDDomain.GetInstance registers an unknown name. Arguments are evaluated left to
-            // right, so parsing a string adds its domain to the registry even when ParseType or
-            // ParseID then throws for that string.
+            // UnivIDDomain.GetInstance gives GALRITIX for an unknown name.
             return UnivIDDomain.GetInstance(s2.Substring(0, i));
         }
 
@@ -514,9 +512,9 @@ namespace BrimeDex.APIShared
         {
             try
             {
-                // Only the three listed exception types turn into a null result. Any other
-                // exception reaches the caller.
-                return UnivIDObjectFactory.GetFactory(this.UnivIDType).GetInstance(this);
+                // A type with no factory, and the three listed exception types, turn into a null
+                // result. Any other exception reaches the caller.
+                return UnivIDObjectFactory.GetFactory(this.UnivIDType)?.GetInstance(this);
             }
             catch (NoUnivIDFactoryException)
             {

@@ -160,7 +160,7 @@ namespace BrimeDex.APIShared
                 // A different non-null description replaces the registered instance with a new
                 // one. Existing references stay equal to it because Equals uses only the name. A
                 // null description keeps the registered entry.
-                if (domain == null || (domainDescription != null && !domain.Description.Equals(domainDescription)))
+                if (domain == null || (domainDescription != null && !string.Equals(domain.Description, domainDescription)))
                 {
                     domain = new UnivIDDomain(string.Intern(domainName), domainDescription);
                     VALUES[domain.Name] = domain;
@@ -180,17 +180,14 @@ namespace BrimeDex.APIShared
             lock (lockit)
             {           // this is not the way to register new domains
                 UnivIDDomain domain;
-                // An unknown name is registered as a new domain whose description is the name
-                // itself, so GALRITIX is not returned for unknown names, and every parsed string
-                // can add an entry.
+                // An unknown name gives GALRITIX and adds nothing to the registry.
                 if (VALUES.Contains(domainName))
                 {
                     domain = (UnivIDDomain)VALUES[domainName];
                 }
                 else
                 {
-                    domain = new UnivIDDomain(string.Intern(domainName), string.Intern(domainName));
-                    VALUES[domain.Name] = domain;
+                    domain = GALRITIX;
                 }
                 return domain;
             }

@@ -81,15 +81,15 @@ namespace BrimeDex.APIShared {
 
         IEnumerator IEnumerable.GetEnumerator() {
             lock( lockit ) {
-                // The enumerator is returned while the lock is held, but the iteration itself runs
-                // after the lock is released.
-                return ((IEnumerable)univIDs).GetEnumerator();
+                // The enumerator walks a copy taken under the lock, so adds and removes during the
+                // iteration do not disturb it.
+                return new List<UnivID>(univIDs).GetEnumerator();
             }
         }
 
         public IEnumerator<UnivID> GetEnumerator() {
             lock( lockit ) {
-                return ((IEnumerable<UnivID>)univIDs).GetEnumerator();
+                return new List<UnivID>(univIDs).GetEnumerator();
             }
         }
 
@@ -117,9 +117,7 @@ namespace BrimeDex.APIShared {
         }
 
         public UnivID[] ToArray() {
-            // Locks on the inner HashSet rather than the shared lock object, so this does not
-            // exclude the other methods.
-            lock(univIDs) {
+            lock( lockit ) {
                 UnivID[] temp = new UnivID[univIDs.Count];
                 univIDs.CopyTo(temp,0);
                 return temp;
@@ -197,12 +195,15 @@ namespace BrimeDex.APIShared {
         }
 
         public void RetainAll( UnivIDSet items ) {
-            // Runs without taking the lock, unlike Add and Remove.
-            univIDs.IntersectWith( items );
+            lock( lockit ) {
+                univIDs.IntersectWith( items );
+            }
         }
 
         public void RemoveAll( UnivIDSet items ) {
-            univIDs.ExceptWith( items );
+            lock( lockit ) {
+                univIDs.ExceptWith( items );
+            }
         }
 
     }

@@ -493,16 +493,19 @@ namespace BrimeDex.APIShared
             // Load the enum
             forceLoadUnivIdTypes();
 
-            UnivIDType[] array = new UnivIDType[VALUES.Count];
-            int pos = 0;
-
-            IEnumerator itr = VALUES.GetEnumerator();
-            while (itr.MoveNext())
+            lock (daveyJonesLocker)
             {
-                array[pos++] = (UnivIDType)(((DictionaryEntry)(itr.Current)).Value);
-            }
+                UnivIDType[] array = new UnivIDType[VALUES.Count];
+                int pos = 0;
 
-            return array;
+                IEnumerator itr = VALUES.GetEnumerator();
+                while (itr.MoveNext())
+                {
+                    array[pos++] = (UnivIDType)(((DictionaryEntry)(itr.Current)).Value);
+                }
+
+                return array;
+            }
         }
 
         /// <summary>

@@ -89,6 +89,11 @@ namespace BrimeDex.APIShared.Tests
             Assert.Equal("Veterinary", vet.Description);
             Assert.Contains(vet, UnivIDDomain.ToArray());
             Assert.Same(UnivIDDomain.Custom, UnivIDDomain.GetInstance("cst"));
+            // an unknown name gives the default domain and is not registered
+            Assert.Same(UnivIDDomain.GALRITIX, UnivIDDomain.GetInstance("tstunknown"));
+            Assert.DoesNotContain(UnivIDDomain.ToArray(), d => d.Name == "TSTUNKNOWN");
+            UnivIDDomain.Register("tstnodescription", null);
+            Assert.Equal("Described", UnivIDDomain.Register("tstnodescription", "Described").Description);
 
             Assert.Same(WidgetFactory.Type, UnivIDType.GetInstance(" tstwidget "));
             Assert.Null(UnivIDType.GetInstance("NOSUCHTYPE"));
@@ -118,6 +123,8 @@ namespace BrimeDex.APIShared.Tests
             UnivIDType unserved = UnivIDType.Register("TSTNOFACTORY", "No factory", null);
             NoUnivIDFactoryException none = Assert.Throws<NoUnivIDFactoryException>(() => new UnivID(UnivIDDomain.GALRITIX, unserved, 1).GetInstanceX());
             Assert.Contains("TSTNOFACTORY", none.Message);
+            Assert.Null(new UnivID(UnivIDDomain.GALRITIX, unserved, 1).GetInstance());
+            Assert.Throws<NoUnivIDFactoryException>(() => CodeDescription.GetInstanceX(unserved, 1));
         }
     }
 
